@@ -122,6 +122,7 @@ public class MapGamepadInput : MonoBehaviour
             if (actions.Attack.IsPressed)
             {
                 _mapUI.toggleShowAll();
+                _lastInputTime = Time.unscaledTime;
             }
             
             // Navigation spécifique au mode Categories
