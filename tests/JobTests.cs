@@ -128,6 +128,9 @@ public class JobTests
         game.Run($"click {Game.Content}/Marker_400001", $"click {Game.Content}/Marker_477890", "wait 0.1");
         Assert.True(game.Shown(Game.Details + "/LocationImage"));
         Assert.Equal(1, server.Requests);
+        game.Run($"click {Game.Content}/Marker_478453", "wait 0.1");
+        Assert.Contains("[Warning] Impossible de télécharger l'image http://localhost:1/vampire-gnat.png", game.Log);
+        Assert.Throws<ArgumentException>(() => game.Find(Game.Details + "/LocationImage"));
 
         Host.Quit();
         Assert.False(ImageCache.TryGetImage("http://localhost:47123/flea-bone-pit.png", out _));
