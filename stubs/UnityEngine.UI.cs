@@ -158,7 +158,6 @@ namespace UnityEngine.UI
         public RectTransform viewport;
         public bool horizontal;
         public bool vertical;
-        private float _verticalNormalizedPosition;
 
         /// <summary>
         /// 1 shows the top of the content and 0 its bottom: the content moves so that its bottom
@@ -166,10 +165,8 @@ namespace UnityEngine.UI
         /// </summary>
         public float verticalNormalizedPosition
         {
-            get => _verticalNormalizedPosition;
             set
             {
-                _verticalNormalizedPosition = value;
                 var view = (viewport ?? (RectTransform)transform).rect;
                 var contentRect = content.rect;
                 var contentBottom = content.localPosition.y + contentRect.min.y;

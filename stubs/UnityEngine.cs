@@ -28,7 +28,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => a * d;
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -55,7 +54,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
     }
 
     public struct Color
@@ -63,7 +61,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white => new Color(1, 1, 1, 1);
         public static Color clear => new Color(0, 0, 0, 0);
@@ -294,25 +291,14 @@ namespace UnityEngine
         public virtual Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
-        public Vector3 position
-        {
-            get => parentTransform == null ? localPosition : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, localPosition);
-            set
-            {
-                if (parentTransform == null) { localPosition = value; return; }
-                var offset = value - parentTransform.position;
-                var scale = parentTransform.lossyScale;
-                localPosition = new Vector3(offset.x / scale.x, offset.y / scale.y, offset.z / scale.z);
-            }
-        }
+        public Vector3 position => parentTransform == null ? localPosition : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, localPosition);
 
+        /// <summary>Keeps the local position: every caller passes worldPositionStays false.</summary>
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            var world = position;
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
-            if (worldPositionStays) position = world;
         }
 
         /// <summary>Follows a path of child names such as "a/b/c".</summary>
@@ -395,7 +381,6 @@ namespace UnityEngine
                 var anchorHigh = parentRect.min + Vector2.Scale(anchorMax, parentRect.size);
                 return anchorLow + Vector2.Scale(anchorHigh - anchorLow, pivot) + anchoredPosition;
             }
-            set => anchoredPosition += (Vector2)value - (Vector2)localPosition;
         }
     }
 
@@ -530,9 +515,9 @@ namespace UnityEngine
     {
         public static T GetBuiltinResource<T>(string path) where T : Object, new() => new T { name = path };
 
-        /// <summary>Every live object of the type, inactive ones included.</summary>
+        /// <summary>Every live game object, inactive ones included.</summary>
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
-            => GameObject.all.SelectMany(go => go.components.Cast<Object>().Prepend(go)).OfType<T>().ToArray();
+            => GameObject.all.OfType<T>().ToArray();
     }
 
     public class Font : Object { }

@@ -40,7 +40,7 @@ public class Host
             Action(action).UnfilteredBindings.Add(new BindingSource { Name = name });
         InputHandler.Instance = new InputHandler { inputActions = Actions };
         _hero = new GameObject("Hero").AddComponent<HeroController>();
-        _hero.transform.position = new Vector3(world.Hero.At[0], world.Hero.At[1]);
+        _hero.transform.localPosition = new Vector3(world.Hero.At[0], world.Hero.At[1]);
         GameManager.instance.sceneName = world.Hero.Scene;
 
         // The loader: each class of the plug-in marked BepInPlugin goes on a new GameObject.
@@ -159,20 +159,19 @@ public class Host
                 Input.axes[a[1]] = Num(a[2]);
                 break;
             case "click":
-                var target = Find(a[1]);
-                Send<IPointerClickHandler>(target, a.Length > 3 ? Vec(a, 2) : Center(target), 0, (h, d) => h.OnPointerClick(d));
+                Send<IPointerClickHandler>(a[1], (h, d) => h.OnPointerClick(d), a.Length > 3 ? Vec(a, 2) : null);
                 break;
             case "hover":
-                Send<IPointerEnterHandler>(Find(a[1]), Center(Find(a[1])), 0, (h, d) => h.OnPointerEnter(d));
+                Send<IPointerEnterHandler>(a[1], (h, d) => h.OnPointerEnter(d));
                 break;
             case "leave":
-                Send<IPointerExitHandler>(Find(a[1]), Center(Find(a[1])), 0, (h, d) => h.OnPointerExit(d));
+                Send<IPointerExitHandler>(a[1], (h, d) => h.OnPointerExit(d));
                 break;
             case "scroll":
-                Send<IScrollHandler>(Find(a[1]), Center(Find(a[1])), Num(a[2]), (h, d) => h.OnScroll(d));
+                Send<IScrollHandler>(a[1], (h, d) => h.OnScroll(d), scroll: Num(a[2]));
                 break;
             case "hero":
-                _hero.transform.position = new Vector3(Num(a[1]), Num(a[2]));
+                _hero.transform.localPosition = new Vector3(Num(a[1]), Num(a[2]));
                 if (a.Length > 3) GameManager.instance.sceneName = a[3];
                 break;
             case "set":
@@ -198,15 +197,14 @@ public class Host
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
     static Vector2 Vec(string[] a, int at) => new(Num(a[at]), Num(a[at + 1]));
 
-    /// <summary>The centre of the object's rect on the screen.</summary>
-    static Vector2 Center(GameObject go)
+    /// <summary>A pointer event to the object at the path, at a screen point or else at its rect's centre.</summary>
+    static void Send<T>(string path, Action<T, PointerEventData> callback, Vector2? at = null, float scroll = 0) where T : IEventSystemHandler
     {
-        var rect = (RectTransform)go.transform;
-        return (Vector2)rect.position + Vector2.Scale(rect.lossyScale, rect.rect.center);
+        var target = Find(path);
+        var rect = (RectTransform)target.transform;
+        var position = at ?? (Vector2)rect.position + Vector2.Scale(rect.lossyScale, rect.rect.center);
+        ExecuteEvents.ExecuteHierarchy(target, new PointerEventData { position = position, scrollDelta = new Vector2(0, scroll) }, callback);
     }
-
-    static void Send<T>(GameObject target, Vector2 position, float scroll, Action<T, PointerEventData> callback) where T : IEventSystemHandler
-        => ExecuteEvents.ExecuteHierarchy(target, new PointerEventData { position = position, scrollDelta = new Vector2(0, scroll) }, callback);
 
     /// <summary>The active objects under t, indented, each with what the screen would show of it.</summary>
     static void Tree(Transform t, int depth)
