@@ -365,6 +365,7 @@ public class MapGamepadInput : MonoBehaviour
         {
             _mapUI.ShowLocationDetailsFromScript(closestLocation);
             _currentMode = NavigationMode.Details;
+            UpdateControlsDisplay();
             // The cursor stays hidden while details are open; CloseLocationDetails shows it again.
             _freeCursor.SetActive(false);
             ShowNotification($"Details: {closestLocation.title}");

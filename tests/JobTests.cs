@@ -237,6 +237,10 @@ public class JobTests
         game.Run("press DreamNail");
         Assert.StartsWith("CONTROLS - Category Mode", help.text);
         Assert.Contains("Y: Exit to free mode", help.text);
+        game.Run("wait 0.2", "press DreamNail", "wait 0.2", "hero -3 -2.5", "press Taunt", "wait 0.2", "press Jump");
+        Assert.Equal("CONTROLS - Details View\nA: Close details\nB: Close details", help.text);
+        game.Run("wait 0.2", "press Jump");
+        Assert.StartsWith("CONTROLS - Free Mode", help.text);
     }
 
     [Fact]
