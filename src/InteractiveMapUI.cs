@@ -335,6 +335,7 @@ public class InteractiveMapUI : MonoBehaviour
         // A toggle already in the target state raises no event.
         toggle.onValueChanged.AddListener((bool isOn) =>
         {
+            _showAllState = isOn;
             _isUpdatingToggles = true;
             foreach (var t in _categoryToggles)
             {
@@ -935,8 +936,8 @@ public class InteractiveMapUI : MonoBehaviour
 
 
     /// <summary>
-    /// _showAllState is kept separately from the Show/Hide All toggle's own isOn. The category loop
-    /// runs under the flag, so only the final refresh updates the markers.
+    /// _showAllState follows the Show/Hide All toggle, whose own listener also records it. The
+    /// category loop runs under the flag, so only the final refresh updates the markers.
     /// </summary>
     public void toggleShowAll()
     {

@@ -407,6 +407,7 @@ public class MapGamepadInput : MonoBehaviour
     }
     private void EnterCategoryMode()
     {
+        if (_currentMode == NavigationMode.Details) _mapUI.HideLocationDetails();
         _currentMode = NavigationMode.Categories;
         // Entering category mode always starts at the first toggle, not at the last selection.
         _selectedCategoryIndex = 0;

@@ -26,8 +26,9 @@ public class MapNotificationSystem : MonoBehaviour
         
         _canvasGroup = _notificationPanel.AddComponent<CanvasGroup>();
         // The panel starts transparent and stays active, so its visibility comes only from the
-        // CanvasGroup alpha.
+        // CanvasGroup alpha. It never takes clicks, so they reach the UI beneath it.
         _canvasGroup.alpha = 0f;
+        _canvasGroup.blocksRaycasts = false;
         
         // Background semi-transparent
         var bgImage = _notificationPanel.AddComponent<Image>();

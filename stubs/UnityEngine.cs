@@ -408,6 +408,7 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
+        public bool blocksRaycasts = true;
     }
 
     public class YieldInstruction

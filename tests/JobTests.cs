@@ -214,10 +214,10 @@ public class JobTests
     }
 
     [Fact]
-    public void DetailsModeClosesOnJumpAndOnCancel()
+    public void DetailsModeClosesOnJumpOnCancelAndOnCategoryMode()
     {
         using var game = new Game();
-        foreach (var close in new[] { "Jump", "MenuCancel" })
+        foreach (var close in new[] { "Jump", "MenuCancel", "DreamNail" })
         {
             game.Run("hero -3 -2.5", "wait 0.3", "press Taunt", "wait 0.3", "press Jump", "wait 0.3");
             Assert.True(game.Shown(Game.Details));

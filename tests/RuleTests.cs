@@ -56,6 +56,9 @@ public class RuleTests
         Assert.False(Marked(479227));   // seen is not enough where kills are counted
         pd.EnemyJournalKillData.Dictionary["Coral Conch Driller"].Kills = 1;
         Assert.True(Marked(479227));
+        Assert.False(Marked(478732));   // a collectable not yet found
+        pd.Collectables.Dictionary["Broken SilkShot"] = new CollectableData();
+        Assert.True(Marked(478732));
     }
 
     [Fact]

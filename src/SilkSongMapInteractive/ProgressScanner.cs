@@ -666,20 +666,19 @@ namespace SilkSongMapInteractive
             _progressChecksById[478_727] = pd =>
                 CheckToolByName(pd, "Scuttlebrace");
 
-            // All on a sequence with no such key returns true, and so does All on an empty
-            // sequence. The location is marked when no "Broken SilkShot" collectable is present
-            // and unmarked as soon as one is. The next two ids use the same test.
+            // The location is marked once a "Broken SilkShot" collectable is present. The next two
+            // ids use the same test.
             _progressChecksById[478_732] = pd =>
                 pd.Collectables.Enumerate()
-                    .All(c => c.Key != "Broken SilkShot");
+                    .Any(c => c.Key == "Broken SilkShot");
 
             _progressChecksById[479_364] = pd =>
                 pd.Collectables.Enumerate()
-                    .All(c => c.Key != "Broken SilkShot");
+                    .Any(c => c.Key == "Broken SilkShot");
 
             _progressChecksById[479_497] = pd =>
                 pd.Collectables.Enumerate()
-                    .All(c => c.Key != "Broken SilkShot");
+                    .Any(c => c.Key == "Broken SilkShot");
 
             _progressChecksById[478_848] = pd =>
                 CheckToolByName(pd, "Quick Sling");
