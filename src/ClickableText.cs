@@ -65,8 +65,7 @@ public class ClickableText : MonoBehaviour, IPointerClickHandler
         for (int i = 0; i < textGenerator.characterCount; i++)
         {
             var character = textGenerator.characters[i];
-            Vector2 charPos = new Vector2(character.cursorPos.x, character.cursorPos.y);
-            float distance = Vector2.Distance(localPosition, charPos);
+            float distance = Vector2.Distance(localPosition, character.cursorPos);
             
             if (distance < closestDistance)
             {
@@ -115,7 +114,7 @@ public class ClickableText : MonoBehaviour, IPointerClickHandler
                 // shown.
                 var panel = Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(go => go.name == "LocationDetailsPanel");
                 if(panel != null){
-                    panel.gameObject.SetActive(false);
+                    panel.SetActive(false);
                 }
                 _mapUI.CenterOnLocation(targetLocation);
                 _mapUI.ShowLocationDetailsFromScript(targetLocation);

@@ -71,7 +71,7 @@ public static class DescriptionLinkParser
     {
         // Accepts "locationId=" or "locationIds=" and keeps only the first digit run. Digits
         // beyond int range fail TryParse, so the result is null.
-        var match = System.Text.RegularExpressions.Regex.Match(url, @"locationIds?=(\d+)");
+        var match = Regex.Match(url, @"locationIds?=(\d+)");
         if (match.Success && int.TryParse(match.Groups[1].Value, out int result))
         {
             return result;

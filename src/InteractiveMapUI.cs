@@ -664,9 +664,7 @@ public class InteractiveMapUI : MonoBehaviour
                 if (category.id == categoryId)
                 {
 
-                    var sprite = LoadCategoryIcon(category.icon);
-
-                    return sprite;
+                    return LoadCategoryIcon(category.icon);
                 }
             }
           

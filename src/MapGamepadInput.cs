@@ -175,7 +175,7 @@ public class MapGamepadInput : MonoBehaviour
         if (moveInput.magnitude > 0.1f)
         {
             // Mouvement du curseur
-            var movement = new Vector2(moveInput.x, moveInput.y) * _cursorSpeed * Time.unscaledDeltaTime;
+            var movement = moveInput * _cursorSpeed * Time.unscaledDeltaTime;
             _cursorPosition += movement;
             
             // Limiter le curseur aux bounds de la map
@@ -603,8 +603,7 @@ public class MapGamepadInput : MonoBehaviour
                     // Obtenir le binding source (Keyboard, Gamepad, etc.)
                     var bindingSource = playerAction.UnfilteredBindings.LastOrDefault();
                     // The last binding in the list supplies the label shown in the help text.
-                    var name = bindingSource.Name;
-                    return name;
+                    return bindingSource.Name;
                 }
             }
             

@@ -100,10 +100,9 @@ public class MapPositionHelper
             currentScenePos, currentSceneSize
         };
 
-        object result = _getMapPositionMethod.Invoke(gameMap, parameters);
         // The raw result is passed through the same calibration as the cached scene positions, so
         // the two can be compared directly.
-        Vector2 coordGameBrute = (Vector2)result;
+        Vector2 coordGameBrute = (Vector2)_getMapPositionMethod.Invoke(gameMap, parameters);
         
         // Utiliser la calibration pour transformer les coordonnées
         return _transformationCalibrator.TransformMapToLocal(coordGameBrute);
@@ -182,7 +181,7 @@ public class MapPositionHelper
                     
                     // Calculer les bounds en coordonnées de carte
                     Bounds gameBounds;
-                    if (TryGetSceneBounds(sceneTransform, rootTransform.transform, out gameBounds))
+                    if (TryGetSceneBounds(sceneTransform, rootTransform, out gameBounds))
                     {
                         // Convertir les bounds en coordonnées de carte
                         Bounds mapBounds = TransformBoundsToMapCoordinates(gameBounds);
@@ -313,7 +312,7 @@ public class MapPositionHelper
         {
             return gameMapScene.IsMapped;
         }
-        catch (System.Exception e)
+        catch (Exception e)
         {
             Debug.LogWarning($"Erreur lors de la vérification de IsMapped: {e.Message}");
             // Any failure while reading IsMapped counts as unmapped, so the scene gets no bonus.
@@ -462,8 +461,7 @@ public class MapPositionHelper
         // Prendre le meilleur candidat si il est raisonnablement proche
         if (candidates.Count > 0 && candidates[0].score <= 150f)
         {
-            string result = candidates[0].sceneName;
-            return result;
+            return candidates[0].sceneName;
         }
         else
         {

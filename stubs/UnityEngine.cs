@@ -170,7 +170,6 @@ namespace UnityEngine
             foreach (var type in components) AddComponent(type);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);

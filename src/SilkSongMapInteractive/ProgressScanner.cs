@@ -2224,9 +2224,9 @@ namespace SilkSongMapInteractive
             {
                 // Only non-public instance fields match. A public or static field with the same
                 // name is not found.
-                var field = current.GetField(name, System.Reflection.BindingFlags.Instance | 
-                                                   System.Reflection.BindingFlags.NonPublic |
-                                                   System.Reflection.BindingFlags.DeclaredOnly);
+                var field = current.GetField(name, BindingFlags.Instance | 
+                                                   BindingFlags.NonPublic |
+                                                   BindingFlags.DeclaredOnly);
                 if (field != null) return field;
                 current = current.BaseType;
             }
