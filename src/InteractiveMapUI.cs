@@ -528,20 +528,20 @@ public class InteractiveMapUI : MonoBehaviour
         
         var categoryIcon = LoadCategoryIcon(category.icon);
 
-        var checkObj = new GameObject("Icon", typeof(RectTransform));
-        checkObj.transform.SetParent(toggleObj.transform, false);
-        var checkRT = checkObj.GetComponent<RectTransform>();
-        checkRT.anchorMin = new Vector2(0, 0);
-        checkRT.anchorMax = new Vector2(0, 1);
-        checkRT.offsetMin = new Vector2(5, 5);
-        checkRT.offsetMax = new Vector2(25, -5);
-        checkRT.sizeDelta = new Vector2(20, 20);
-        var checkImage = checkObj.AddComponent<Image>();
-        checkImage.preserveAspect = true;
-        checkImage.sprite = categoryIcon;
+        var iconObj = new GameObject("Icon", typeof(RectTransform));
+        iconObj.transform.SetParent(toggleObj.transform, false);
+        var iconRT = iconObj.GetComponent<RectTransform>();
+        iconRT.anchorMin = new Vector2(0, 0);
+        iconRT.anchorMax = new Vector2(0, 1);
+        iconRT.offsetMin = new Vector2(5, 5);
+        iconRT.offsetMax = new Vector2(25, -5);
+        iconRT.sizeDelta = new Vector2(20, 20);
+        var iconImage = iconObj.AddComponent<Image>();
+        iconImage.preserveAspect = true;
+        iconImage.sprite = categoryIcon;
         // The category icon serves as the toggle graphic, so it fades out when the category is
         // turned off.
-        toggle.graphic = checkImage;
+        toggle.graphic = iconImage;
 
         var labelObj = new GameObject("Label", typeof(RectTransform));
         labelObj.transform.SetParent(toggleObj.transform, false);

@@ -2085,9 +2085,9 @@ namespace SilkSongMapInteractive
         /// </summary>
         private bool CheckCrestByName(PlayerData pd, string crestName)
         {
-            var crestCollection = pd.ToolEquips.Enumerate()
+            var crest = pd.ToolEquips.Enumerate()
                 .FirstOrDefault(c => c.Key.Equals(crestName, StringComparison.OrdinalIgnoreCase));
-            return crestCollection.Key != null && crestCollection.Value.IsUnlocked;
+            return crest.Key != null && crest.Value.IsUnlocked;
         }
 
         /// <summary>
@@ -2144,8 +2144,8 @@ namespace SilkSongMapInteractive
             // Both fields are non-public, so they are looked up by name through reflection. If
             // neither is found, the sequence is empty and nothing is logged.
             var type = collection.GetType();
-            var scenesField = FindField("scenes", ref type);
-            var serializedListField = FindField("serializedList", ref type);
+            var scenesField = FindField("scenes", type);
+            var serializedListField = FindField("serializedList", type);
 
             // --- 1) SI SAVE CHARGÉE : On lit le dictionnaire "scenes[...] -> data[...]"
             if (scenesField != null)
@@ -2191,19 +2191,19 @@ namespace SilkSongMapInteractive
                     foreach (var serializedItem in serializedList)
                     {
                         // On récupère l'item sérialisé
-                        var mySerObj = serializedItem as SceneData.SerializableItemData<T>;
+                        var itemData = serializedItem as SceneData.SerializableItemData<T>;
                         // Each serialized element is rebuilt as a new PersistentItemData<T> with
                         // its scene name, ID, value and mutator. Callers therefore get one record
                         // shape from both sources.
-                        if (mySerObj != null)
+                        if (itemData != null)
                         {
                             // Reconstruction manuelle de PersistentItemData
                             yield return new PersistentItemData<T>
                             {
-                                SceneName = mySerObj.SceneName,
-                                ID        = mySerObj.ID,
-                                Value     = mySerObj.Value,
-                                Mutator   = mySerObj.Mutator
+                                SceneName = itemData.SceneName,
+                                ID        = itemData.ID,
+                                Value     = itemData.Value,
+                                Mutator   = itemData.Mutator
                             };
                         }
                     }
@@ -2217,7 +2217,7 @@ namespace SilkSongMapInteractive
         /// GetField call to fields declared on that exact type. Private fields of a base class are
         /// not returned through a derived type anyway, so the loop is what reaches them.
         /// </summary>
-        private static FieldInfo FindField(string name, ref Type type)
+        private static FieldInfo FindField(string name, Type type)
         {
             var current = type;
             while (current != null)
